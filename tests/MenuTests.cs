@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+  [Fact]
+  public void CreatingAPilotSavesItsStartingValuesAndListsIt()
+  {
+    newPilot("Ann");
+
+    Assert.Equal("Ann", PlayerPrefs.GetString("currentPlayer"));
+    Assert.Equal(1, PlayerPrefs.GetInt("AnnLevel"));
+    Assert.Equal(1000, PlayerPrefs.GetInt("AnnMoney"));
+    Assert.Equal(10, PlayerPrefs.GetInt("AnnDiamonds"));
+    Assert.Equal(1, PlayerPrefs.GetInt("AnnskillPtns"));
+    Assert.Equal(1, PlayerPrefs.GetInt("AnnhSkill"));
+    Assert.Equal(200, PlayerPrefs.GetInt("Annenergy"));
+    Assert.Equal("Drones/Hornet", PlayerPrefs.GetString("AnnShip"));
+    run("load menu");
+    Assert.Equal(new[] { "Ann" }, UnityEngine.Object.FindObjectsOfType<Dropdown>()[0].options.Select(o => o.text));
+  }
+}
