@@ -45,7 +45,7 @@ public static class Scenes
     panel.skillInd = rows.Select((r, i) => make(r + "Ranks", panel.panels[i / 2].transform)).ToArray();
     foreach (GameObject row in panel.skillInd)
     {
-      for (int j = 1; j <= 7; j++)
+      for (int j = 0; j < 7; j++)
       {
         make(row.name + j, row.transform, typeof(Image));
       }

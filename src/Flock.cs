@@ -55,8 +55,8 @@ public class Flock : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
   {
-    // Health must drop below zero; a ship at exactly zero still lives.
-    if(health < 0)
+    // Health must drop below zero; a ship at exactly zero still lives. A dead ship pays only once.
+    if(health < 0 && !dead)
     {
       dead = true;
       Destroyed();

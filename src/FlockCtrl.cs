@@ -95,6 +95,12 @@ public class FlockCtrl : MonoBehaviour
       flockList.Remove(f);
     }
 
+    // A boss fight is won once the boss's flock is gone.
+    if (bossFight && flockList.Count == 0)
+    {
+      GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().bossDown = true;
+    }
+
     flockCenter = center / flockSize;
     flockVelocity = velocity / flockSize;
 

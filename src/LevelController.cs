@@ -11,6 +11,11 @@ public class LevelController
 
 	MainGUIViewPresenter MainGUI { get; set;}
 
+	public LevelController()
+	{
+		MainGUI = CreateView("MainGUI").AddComponent<MainGUIViewPresenter>();
+	}
+
 	public void ShowView()
 	{
 		MainGUI.Show();

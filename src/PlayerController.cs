@@ -176,6 +176,7 @@ public class PlayerController : MonoBehaviour
 		string curpl = PlayerPrefs.GetString("currentPlayer");
 		Player.Level = PlayerPrefs.GetInt(curpl+"Level");
 		Player.XP = PlayerPrefs.GetInt (curpl + "Experience");
+		Player.skillPtns = PlayerPrefs.GetInt (curpl + "skillPtns");
 
 		int en = PlayerPrefs.GetInt(curpl+"energy");
 		Player.EnergyPoints = en;

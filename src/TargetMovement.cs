@@ -21,7 +21,7 @@ public class TargetMovement : MonoBehaviour
 		float posY = Random.Range(initialPosition.y - bound.y, initialPosition.y + bound.y);
 		float posZ = 0;  
 		
-		nextMovementPoint = initialPosition + new Vector3 (posX, posY, posZ);
+		nextMovementPoint = new Vector3 (posX, posY, posZ);
 	}
 	
 	void Update ()
