@@ -34,11 +34,37 @@ public abstract class GameTest
 
   protected static string text(string name)
   {
-    return GameObject.Find(name).GetComponent<Text>().text;
+    return find<Text>(name).text;
+  }
+
+  // Loads the level, picks the skills and presses Start.
+  protected static void play(int level, params string[] skills)
+  {
+    run("load level " + level);
+    foreach (string skill in skills)
+    {
+      run("press " + skill);
+    }
+    run("press Start");
   }
 
   protected static GameController game()
   {
     return GameObject.FindWithTag("GameController").GetComponent<GameController>();
+  }
+
+  protected static PlayerModel player()
+  {
+    return game().getPlrCtrl().Player;
+  }
+
+  protected static T[] all<T>() where T : UnityEngine.Object
+  {
+    return UnityEngine.Object.FindObjectsOfType<T>();
+  }
+
+  protected static T find<T>(string name)
+  {
+    return GameObject.Find(name).GetComponent<T>();
   }
 }

@@ -18,6 +18,15 @@ public class MenuTests : GameTest
     Assert.Equal(200, PlayerPrefs.GetInt("Annenergy"));
     Assert.Equal("Drones/Hornet", PlayerPrefs.GetString("AnnShip"));
     run("load menu");
-    Assert.Equal(new[] { "Ann" }, UnityEngine.Object.FindObjectsOfType<Dropdown>()[0].options.Select(o => o.text));
+    Assert.Equal(new[] { "Ann" }, all<Dropdown>()[0].options.Select(o => o.text));
+  }
+
+  [Fact]
+  public void ChoosingASavedPilotMakesItCurrent()
+  {
+    newPilot("Ann");
+    run("type Bob", "load menu", "pick 0", "press Exists");
+
+    Assert.Equal("Ann", PlayerPrefs.GetString("currentPlayer"));
   }
 }
