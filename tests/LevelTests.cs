@@ -128,6 +128,8 @@ public class LevelTests : GameTest
     TextMesh[] texts = all<TextMesh>();
     Assert.Equal(player().Money, texts.Sum(t => int.TryParse(t.text, out int money) ? money : 0));
     Assert.Contains(texts, t => t.text == "combo kill !");
+    game().GameOver();
+    Assert.Equal("3", text("Kills"));
   }
 
   [Fact]

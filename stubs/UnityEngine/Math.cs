@@ -44,7 +44,6 @@ namespace UnityEngine
 
     public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
     public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-    public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
     public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
     public static Vector3 operator *(float d, Vector3 a) { return a * d; }
     public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -53,7 +52,6 @@ namespace UnityEngine
     public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
     public override bool Equals(object other) { return other is Vector3 v && this == v; }
     public override int GetHashCode() { return HashCode.Combine(x, y, z); }
-    public override string ToString() { return FormattableString.Invariant($"({x:0.00}, {y:0.00}, {z:0.00})"); }
   }
 
   public struct Quaternion
