@@ -41,8 +41,8 @@ public static class Scenes
     panel.shipPrev = make("ShipPreview", null, typeof(Image));
     panel.skillptns = text("SkillPoints");
     string[] rows = { "Health", "Shield", "Rockets", "Ammo", "Weapon", "Energy" };
-    // Two rows of rank pips on each of the first three pages.
-    panel.skillInd = rows.Select((r, i) => make(r + "Ranks", panel.panels[i / 2].transform)).ToArray();
+    // Six rows of rank pips beside the pages, as the panel looks into every row whichever page shows.
+    panel.skillInd = rows.Select(r => make(r + "Ranks", null)).ToArray();
     foreach (GameObject row in panel.skillInd)
     {
       for (int j = 0; j < 7; j++)
@@ -162,11 +162,12 @@ public static class Scenes
     return movement.gameObject;
   }
 
-  // An enemy ship faces left, toward the player.
+  // An enemy ship faces left, toward the player, and its body keeps to the game's plane.
   static GameObject enemy(string name, int health)
   {
     GameObject ship = make(name, null, typeof(Flock), typeof(Rigidbody), typeof(SphereCollider));
     ship.tag = "Enemy";
+    ship.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
     ship.GetComponent<Flock>().health = health;
     ship.transform.rotation = Quaternion.Euler(0, 0, 180);
     return ship;

@@ -65,7 +65,7 @@ public class Flock : MonoBehaviour
     // A zero steering result keeps the current velocity.
     if (move != Vector3.zero)
     {
-      GetComponent<Rigidbody>().velocity = move;
+      GetComponent<Rigidbody>().velocity += move;
     } 
 
     float speed = GetComponent<Rigidbody>().velocity.magnitude;

@@ -68,6 +68,7 @@ public class FlockCtrl : MonoBehaviour
     delflockList = new ArrayList();
     Vector3 center = Vector3.zero;
     Vector3 velocity = Vector3.zero;
+    int counted = 0;
 
     // Dead ships are left out of the averages; out-of-range ones still count this frame.
     foreach (Flock f in flockList)
@@ -78,6 +79,7 @@ public class FlockCtrl : MonoBehaviour
       }
       else
       {
+        counted++;
         center += f.transform.localPosition;
         velocity += f.GetComponent<Rigidbody>().velocity;
         if(f.ofLvl)
@@ -101,8 +103,9 @@ public class FlockCtrl : MonoBehaviour
       GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().bossDown = true;
     }
 
-    flockCenter = center / flockSize;
-    flockVelocity = velocity / flockSize;
+    // Averages over the ships counted above; with none left they stay at zero.
+    flockCenter = center / Mathf.Max(counted, 1);
+    flockVelocity = velocity / Mathf.Max(counted, 1);
 
 
 

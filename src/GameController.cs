@@ -81,9 +81,9 @@ public class GameController : MonoBehaviour {
 		enyCtrl = new EnemyController ();
 
 		lvl = LevelData.LevelNr;
-		// Integer division: lvl/7 is whole, so levels 1-6 spawn every 2 s, 7-13 every 1 s and 14
-		// onward at 0 s or less.
-		repTime = 2 - lvl/7;
+		// Integer division: lvl/7 is whole, so levels 1-6 spawn every 2 s, 7-13 every 1 s, 14-20
+		// every 0.67 s and so on.
+		repTime = 2f/(1 + lvl/7);
 		endSpurt = false;
 
 		InvokeRepeating ("SpawnEnemies", 0.0f, repTime);
@@ -237,8 +237,8 @@ public class GameController : MonoBehaviour {
 		Button[] skillBtns = SkillCanvas.GetComponentsInChildren<Button> ();
 
 		// Once every skill slot for the ship is filled, the start button (index 6) opens and the
-		// six choice buttons lock.
-		if (cSkills == uSkills) 
+		// six choice buttons lock; the lookup finds nothing once Start has hidden the canvas.
+		if (cSkills == uSkills && SkillCanvas.activeSelf) 
 		{
 			skillBtns[6].interactable = true;
 			for (int i = 0; i < 6; i++) 
@@ -258,8 +258,8 @@ public class GameController : MonoBehaviour {
 			// Kills and spawns both start at 1, so the ratio is never a division by zero; e.g. 7
 			// kills of 10 spawns gives 0.7.
 			starRatio =(float) (killedEnemies)/(float)(spawnedEnemies);
-			gomveOverScreen.GetComponentsInChildren<AudioSource> () [0].clip = endClip [2];
-			gomveOverScreen.GetComponentsInChildren<AudioSource> () [1].clip = endClip [3];
+			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [0].clip = endClip [2];
+			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [1].clip = endClip [3];
 			if (lvl == 3) 
 			{
 				bossSpawn = true;
@@ -300,8 +300,8 @@ public class GameController : MonoBehaviour {
 			{
 				Debug.Log ("saved");
 
-				gomveOverScreen.GetComponentsInChildren<AudioSource> () [0].clip = endClip [2];
-				gomveOverScreen.GetComponentsInChildren<AudioSource> () [1].clip = endClip [3];
+				gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [0].clip = endClip [2];
+				gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [1].clip = endClip [3];
 				GameOver ();
 				saved = true;
 				state = "Victory";
@@ -315,15 +315,15 @@ public class GameController : MonoBehaviour {
 			starRatio = 0;
 			state = "GameOver";
 			stateLabel.text = state;
-			gomveOverScreen.GetComponentsInChildren<AudioSource> () [0].clip = endClip [0];
-			gomveOverScreen.GetComponentsInChildren<AudioSource> () [1].clip = endClip [1];
+			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [0].clip = endClip [0];
+			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [1].clip = endClip [1];
 			GameOver ();		
 		} 
 		else if (bossSpawn && bossDown && !saved) 
 		{
 			Debug.Log ("boss");
-			gomveOverScreen.GetComponentsInChildren<AudioSource> () [0].clip = endClip [2];
-			gomveOverScreen.GetComponentsInChildren<AudioSource> () [1].clip = endClip [3];
+			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [0].clip = endClip [2];
+			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [1].clip = endClip [3];
 			GameOver ();
 			starRatio =(float) (killedEnemies)/(float)(spawnedEnemies);
 			state = "Success";
@@ -333,34 +333,35 @@ public class GameController : MonoBehaviour {
 			saved = true;
 		}
 
-		// Ratios of exactly 0.4 or 0.7 match none of the bands and set no stars. The chosen band
-		// is written to the saved array every frame from then on, at index lvl-1.
+		// Ratios of exactly 0.4 or 0.7 match none of the bands and set no stars. A ratio of 0 (play
+		// or death) shows and saves none. The chosen band is written to the pilot's saved array
+		// every frame from then on, at index lvl-1.
 		if(starRatio>0.4f && starRatio<0.7f)
 		{
 			starCont[0].gameObject.SetActive(true);
 			starCont[1].gameObject.SetActive(true);
 			starCont[2].gameObject.SetActive(false);
-			float[] levelsStar = PlayerPrefsX.GetFloatArray("levelstar");
+			float[] levelsStar = PlayerPrefsX.GetFloatArray(curPlr + "levelstar");
 			levelsStar[lvl-1] = 2;
-			PlayerPrefsX.SetFloatArray("levelstar", levelsStar);
+			PlayerPrefsX.SetFloatArray(curPlr + "levelstar", levelsStar);
 		} 
 		else if (starRatio>0.7f)
 		{
 			starCont[0].gameObject.SetActive(true);
 			starCont[1].gameObject.SetActive(true);
 			starCont[2].gameObject.SetActive(true);
-			float[] levelsStar = PlayerPrefsX.GetFloatArray("levelstar");
+			float[] levelsStar = PlayerPrefsX.GetFloatArray(curPlr + "levelstar");
 			levelsStar[lvl-1] = 3;
-			PlayerPrefsX.SetFloatArray("levelstar", levelsStar);
+			PlayerPrefsX.SetFloatArray(curPlr + "levelstar", levelsStar);
 		}
-		else if (starRatio<0.4f)
+		else if (starRatio>0 && starRatio<0.4f)
 		{
 			starCont[0].gameObject.SetActive(true);
 			starCont[1].gameObject.SetActive(false);
 			starCont[2].gameObject.SetActive(false);
-			float[] levelsStar = PlayerPrefsX.GetFloatArray("levelstar");
+			float[] levelsStar = PlayerPrefsX.GetFloatArray(curPlr + "levelstar");
 			levelsStar[lvl-1] = 1;
-			PlayerPrefsX.SetFloatArray("levelstar", levelsStar);
+			PlayerPrefsX.SetFloatArray(curPlr + "levelstar", levelsStar);
 		}
 		else if(!plrCtrl.Alive())
 		{
@@ -396,7 +397,7 @@ public class GameController : MonoBehaviour {
 			combo += 1;
 			if (combo > 8 && combo < 12)
 				killmessage = "multi kill !";
-			else if (combo > 12)
+			else if (combo >= 12)
 				killmessage = "bloody marveleous !";
 			GameObject txtt = poolingSystem.InstantiateAPS("textPrefab", new Vector3 (0, 5, 0f),  Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
 			txtt.GetComponent<TextMesh>().text = killmessage;
@@ -412,8 +413,8 @@ public class GameController : MonoBehaviour {
 	public void GameOver()
 	{
 		GameObject.FindWithTag ("mplayer").GetComponent<AudioSource>().Stop();
-		gomveOverScreen.GetComponentsInChildren<Text>() [1].text=killedEnemies.ToString();
-		gomveOverScreen.GetComponentsInChildren<Text>() [0].text=(plrCtrl.Player.Money).ToString();
+		gomveOverScreen.GetComponentsInChildren<Text>(true) [1].text=(killedEnemies - 1).ToString();
+		gomveOverScreen.GetComponentsInChildren<Text>(true) [0].text=(plrCtrl.Player.Money).ToString();
 		gomveOverScreen.SetActive (true);
 		Time.timeScale = 0;
 	}
@@ -483,7 +484,7 @@ public class GameController : MonoBehaviour {
 			randE1 =Random.Range (1, 4);
 			size = Random.Range (2, 4);
 		} 
-		else if (lvl > 14 && lvl < 21) 
+		else if (lvl > 20) 
 		{
 			randE = Random.Range (2, 4);
 			randE1 =Random.Range (2, 4);

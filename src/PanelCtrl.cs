@@ -218,7 +218,12 @@ public class PanelCtrl : MonoBehaviour
   {
     Debug.Log("health+1");
     String currPlr = PlayerPrefs.GetString("currentPlayer");
-    // No level gate, cap or point cost applies here, and the panels are not redrawn.
+    // No level gate or point cost applies here, and the panels are not redrawn; ranks still end
+    // at 6, as updatePnls lights at most six pips.
+    if (PlayerPrefs.GetInt(currPlr + "hSkill") > 5)
+    {
+      return;
+    }
     PlayerPrefs.SetInt(currPlr + "hSkill", PlayerPrefs.GetInt(currPlr + "hSkill") + 1);
   }
 

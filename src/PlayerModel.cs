@@ -30,11 +30,14 @@ public class PlayerModel
   public event EventHandler XPGained;
   public event EventHandler LevelUp;
 
-  // A negative amount heals, never above MaxHitPoints.
+  // A negative amount heals, never above MaxHitPoints, and raises no DamageTaken.
   public void TakeDamage(int amount)
   {
     HitPoints = Math.Min(HitPoints - amount, MaxHitPoints);
-    DamageTaken?.Invoke(this, EventArgs.Empty);
+    if (amount > 0)
+    {
+      DamageTaken?.Invoke(this, EventArgs.Empty);
+    }
     if (HitPoints <= 0)
     {
       Died?.Invoke(this, EventArgs.Empty);

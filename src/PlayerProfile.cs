@@ -55,6 +55,9 @@ public class PlayerProfile : MonoBehaviour {
 	}
 	public void onClickExists()
 	{
+		// With no saved names there is no player to choose.
+		if (players.Length == 0)
+			return;
 		playerName.SetActive (true);
 		ifield.gameObject.SetActive (false);
 		int value=Maindropdown.value;
@@ -65,6 +68,9 @@ public class PlayerProfile : MonoBehaviour {
 
 	private void SubmitName(string arg0)
 	{
+		// An empty or taken name is not added, so no saved player is started over.
+		if (arg0 == "" || playerListname.Contains(arg0))
+			return;
 		playerListname.Add(arg0);
 		string[] playerListArray = playerListname.ToArray();
 		// The whole name list is rewritten on every submit.
@@ -77,8 +83,7 @@ public class PlayerProfile : MonoBehaviour {
 		PlayerPrefs.SetInt(arg0+"Diamonds",10);
 		PlayerPrefs.SetInt(arg0+"Experience",0);
 		float[] starNo=new float[12];
-		// This key has no name prefix, so all players share it.
-		PlayerPrefsX.SetFloatArray("levelstar",starNo);
+		PlayerPrefsX.SetFloatArray(arg0+"levelstar",starNo);
 
 		// Only the first of six skills starts unlocked.
 		bool[] skillData=new bool[6]{true,false,false,false,false,false};

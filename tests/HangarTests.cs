@@ -64,7 +64,12 @@ public class HangarTests : GameTest
     run("press Energy", "press Kill");
     Assert.Equal(1, PlayerPrefs.GetInt("AnneSkill"));
     Assert.Equal(250, PlayerPrefs.GetInt("Annenergy"));
-    Assert.Equal(7, PlayerPrefs.GetInt("AnnhSkill"));
+    Assert.Equal(6, PlayerPrefs.GetInt("AnnhSkill"));
+    Assert.Equal(4, PlayerPrefs.GetInt("AnnskillPtns"));
+
+    PlayerPrefs.SetInt("AnnhSkill", 2);
+    run("press Kill");
+    Assert.Equal(3, PlayerPrefs.GetInt("AnnhSkill"));
     Assert.Equal(4, PlayerPrefs.GetInt("AnnskillPtns"));
   }
 }

@@ -82,6 +82,10 @@ public class LevelTests : GameTest
 
     play(9, "health");
     Assert.InRange(all<FlockCtrl>().Single().flockSize, 5, 6);
+
+    play(14, "health");
+    run("wait 1");
+    Assert.Equal(2, all<FlockCtrl>().Length);
   }
 
   [Fact]
@@ -98,6 +102,20 @@ public class LevelTests : GameTest
     }
     Assert.NotEmpty(bullets("minorEnemy"));
     Assert.Empty(bullets("medEnemy"));
+
+    // A ship keeps its momentum, and the swarm's centre is that of the ships still in it.
+    FlockCtrl swarm = all<FlockCtrl>().First(s => s.flockList.Count > 1);
+    Flock survivor = (Flock)swarm.flockList[0];
+    swarm.minVelocity = 0;
+    swarm.maxVelocity = 100;
+    survivor.GetComponent<Rigidbody>().velocity = new Vector3(50, 0, 0);
+    foreach (Flock ship in swarm.flockList.ToArray().Skip(1))
+    {
+      ship.health = -1;
+    }
+    run("wait 0.1");
+    Assert.InRange(survivor.GetComponent<Rigidbody>().velocity.magnitude, 40, 60);
+    Assert.InRange(Vector3.Distance(swarm.flockCenter, survivor.transform.localPosition), 0, 3);
 
     new EnemyController().createSpawner(21, 1, 1);
     run("wait 2");
@@ -129,7 +147,7 @@ public class LevelTests : GameTest
     Assert.Equal(player().Money, texts.Sum(t => int.TryParse(t.text, out int money) ? money : 0));
     Assert.Contains(texts, t => t.text == "combo kill !");
     game().GameOver();
-    Assert.Equal("3", text("Kills"));
+    Assert.Equal("2", text("Kills"));
   }
 
   [Fact]
@@ -189,6 +207,7 @@ public class LevelTests : GameTest
   {
     newPilot("Ann");
     PlayerPrefsX.SetBoolArray("Annskills", allSkills);
+    PlayerPrefsX.SetFloatArray("Annlevelstar", new float[] { 3 });
     play(1, "shield");
     Time.timeScale = 0;
     GameObject ship = GameObject.FindWithTag("Player");
@@ -210,12 +229,15 @@ public class LevelTests : GameTest
     run("wait 0.1");
     Assert.False(ship.activeSelf);
     Assert.Equal("GameOver", text("State"));
+    Assert.Equal(0, game().starCont.Count(s => s.activeSelf));
+    Assert.Equal(new float[] { 3 }, PlayerPrefsX.GetFloatArray("Annlevelstar"));
   }
 
   [Fact]
   public void AfterItsTimeTheLevelIsWonAndItsStatsAndStarsAreSaved()
   {
     newPilot("Ann");
+    PlayerPrefs.SetInt("AnnshipBonus", 100000);
     play(1, "health");
     run("wait 50");
 
@@ -223,10 +245,14 @@ public class LevelTests : GameTest
     Assert.Equal(1000 + int.Parse(text("MoneyEarned")), PlayerPrefs.GetInt("AnnMoney"));
     Assert.Equal(player().XP, PlayerPrefs.GetInt("AnnExperience"));
     Assert.Equal(player().Level, PlayerPrefs.GetInt("AnnLevel"));
-    float ratio = float.Parse(text("Kills")) / game().spawnedEnemies;
+    // The kill count shown leaves out the 1 that kills and spawns start from.
+    float ratio = (float.Parse(text("Kills")) + 1) / game().spawnedEnemies;
     int stars = ratio > 0.7f ? 3 : ratio > 0.4f ? 2 : 1;
     Assert.Equal(stars, game().starCont.Count(s => s.activeSelf));
-    Assert.Equal(stars, PlayerPrefsX.GetFloatArray("levelstar")[0]);
+    Assert.Equal(stars, PlayerPrefsX.GetFloatArray("Annlevelstar")[0]);
+
+    newPilot("Bob");
+    Assert.Equal(stars, PlayerPrefsX.GetFloatArray("Annlevelstar")[0]);
   }
 
   [Fact]

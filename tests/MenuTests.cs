@@ -17,6 +17,11 @@ public class MenuTests : GameTest
     Assert.Equal(1, PlayerPrefs.GetInt("AnnhSkill"));
     Assert.Equal(200, PlayerPrefs.GetInt("Annenergy"));
     Assert.Equal("Drones/Hornet", PlayerPrefs.GetString("AnnShip"));
+
+    // An empty or taken name adds no pilot and starts none over.
+    PlayerPrefs.SetInt("AnnMoney", 5000);
+    run("type", "type Ann");
+    Assert.Equal(5000, PlayerPrefs.GetInt("AnnMoney"));
     run("load menu");
     Assert.Equal(new[] { "Ann" }, all<Dropdown>()[0].options.Select(o => o.text));
   }
@@ -24,6 +29,9 @@ public class MenuTests : GameTest
   [Fact]
   public void ChoosingASavedPilotMakesItCurrent()
   {
+    run("load menu", "press Exists");
+    Assert.Null(GameObject.Find("NamePanel"));
+
     newPilot("Ann");
     run("type Bob", "load menu", "pick 0", "press Exists");
 

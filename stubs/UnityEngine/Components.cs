@@ -1,11 +1,18 @@
-// Stand-in for the Unity engine's plain components and assets: Rigidbody, SphereCollider,
-// Collision, TextMesh, AudioSource, AudioClip, Sprite, ScriptableObject; and one plain type each in
-// UnityEngine.SceneManagement and UnityEngine.Audio, which the scripts name in their usings.
+// Stand-in for the Unity engine's plain components and assets: Rigidbody (with its z constraint),
+// SphereCollider, Collision, TextMesh, AudioSource, AudioClip, Sprite, ScriptableObject; and one
+// plain type each in UnityEngine.SceneManagement and UnityEngine.Audio, which the scripts name in
+// their usings.
 namespace UnityEngine
 {
   public class Rigidbody : Component
   {
     public Vector3 velocity;
+    public RigidbodyConstraints constraints;
+  }
+
+  public enum RigidbodyConstraints
+  {
+    FreezePositionZ = 8
   }
 
   public class SphereCollider : Component

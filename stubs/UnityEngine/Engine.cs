@@ -153,6 +153,10 @@ namespace UnityEngine
         Rigidbody body = o.GetComponent<Rigidbody>();
         if (body != null)
         {
+          if (body.constraints == RigidbodyConstraints.FreezePositionZ)
+          {
+            body.velocity.z = 0;
+          }
           o.transform.position += body.velocity * Time.deltaTime;
         }
       }

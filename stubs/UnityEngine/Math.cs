@@ -193,5 +193,10 @@ namespace UnityEngine
     {
       return (float)Math.Sin(f);
     }
+
+    public static int Max(int a, int b)
+    {
+      return Math.Max(a, b);
+    }
   }
 }

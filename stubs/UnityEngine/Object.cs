@@ -166,16 +166,17 @@ namespace UnityEngine
       return components.FirstOrDefault(type.IsInstanceOfType);
     }
 
-    // Searches this object whatever its state, then its children in order, skipping a child that
-    // is itself inactive together with everything under it.
-    public T[] GetComponentsInChildren<T>()
+    // Searches this object, then its children in order; unless includeInactive is set, an object
+    // that is not active in the hierarchy is skipped together with everything under it.
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
-      List<T> found = new List<T>(components.OfType<T>());
-      foreach (Transform child in transform.children)
+      List<T> found = new List<T>();
+      if (includeInactive || activeInHierarchy)
       {
-        if (child.gameObject.activeSelf)
+        found.AddRange(components.OfType<T>());
+        foreach (Transform child in transform.children)
         {
-          found.AddRange(child.gameObject.GetComponentsInChildren<T>());
+          found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
         }
       }
       return found.ToArray();
@@ -218,9 +219,9 @@ namespace UnityEngine
       return gameObject.GetComponent<T>();
     }
 
-    public T[] GetComponentsInChildren<T>()
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
-      return gameObject.GetComponentsInChildren<T>();
+      return gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public T GetComponentInChildren<T>()
@@ -243,8 +244,13 @@ namespace UnityEngine
       Engine.invoke(this, methodName, time, -1);
     }
 
+    // As in the engine, a repeat rate of 0.00001 s or less is refused.
     public void InvokeRepeating(string methodName, float time, float repeatRate)
     {
+      if (repeatRate <= 0.00001f)
+      {
+        throw new ArgumentException("Invoke repeat rate has to be larger than 0.00001");
+      }
       Engine.invoke(this, methodName, time, repeatRate);
     }
 
