@@ -21,7 +21,7 @@ public class GameController : MonoBehaviour {
 	private int killedEnemies = 1;
 	private int lvl = LevelData.LevelNr;
 
-	Level currLeveL;
+	Level currLevel;
 
 	public AudioClip[] otherClip;
 	public AudioClip[] endClip;
@@ -35,7 +35,7 @@ public class GameController : MonoBehaviour {
 	private int cSkills = 0;
 	private int uSkills = 0;
 
-	private List<KeyValuePair<Button, Button>> skils;
+	private List<KeyValuePair<Button, Button>> skills;
 
 	float prevTime;
 	string curPlr;
@@ -74,9 +74,9 @@ public class GameController : MonoBehaviour {
 		Time.timeScale = 0;
 		gomveOverScreen.SetActive (false);
 
-		GameObject PlayerController = new GameObject ();
-		PlayerController.AddComponent<PlayerController> ();
-		plrCtrl = PlayerController.GetComponent<PlayerController> ();
+		GameObject playerObj = new GameObject ();
+		playerObj.AddComponent<PlayerController> ();
+		plrCtrl = playerObj.GetComponent<PlayerController> ();
 		plrCtrl.create ();
 		enyCtrl = new EnemyController ();
 
@@ -399,8 +399,8 @@ public class GameController : MonoBehaviour {
 				killmessage = "multi kill !";
 			else if (combo >= 12)
 				killmessage = "bloody marveleous !";
-			GameObject txtt = poolingSystem.InstantiateAPS("textPrefab", new Vector3 (0, 5, 0f),  Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
-			txtt.GetComponent<TextMesh>().text = killmessage;
+			GameObject textObj = poolingSystem.InstantiateAPS("textPrefab", new Vector3 (0, 5, 0f),  Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
+			textObj.GetComponent<TextMesh>().text = killmessage;
 		}
 		prevTime = Time.time;
 	}

@@ -243,9 +243,9 @@ public class PlayerController : MonoBehaviour
 	public void OnEnergyTaken(object sender, EventArgs args)
 	{
 		GameObject energyBar = GameObject.FindGameObjectWithTag("energyBar");
-		float eneryRatio = ((float)Player.EnergyPoints) / (float)Player.MaxEnergyPoints;
+		float energyRatio = ((float)Player.EnergyPoints) / (float)Player.MaxEnergyPoints;
 
-		Debug.Log (eneryRatio);
-		energyBar.GetComponent<Image>().fillAmount = eneryRatio;
+		Debug.Log (energyRatio);
+		energyBar.GetComponent<Image>().fillAmount = energyRatio;
 	}
 }
