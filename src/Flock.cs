@@ -186,31 +186,16 @@ public class Flock : MonoBehaviour
   
   void shootLaser()
   {
-    string fileDir = "Weapons/" + "minorEnemy";
-
-    float radius = 0;   //in mm ehemals 0.25
-    float posX = transform.position.x + Mathf.Cos((transform.localEulerAngles.z - 90) * Mathf.Deg2Rad) * (-radius);
-    float posY = transform.position.y + Mathf.Sin((transform.localEulerAngles.z - 90) * Mathf.Deg2Rad) * (-radius);
-    GameObject laser1, laser2;
-    Vector3 p1 = transform.position - new Vector3(0, 0f, 0);
-    Vector3 p2 = transform.position - new Vector3(0, 0.25f, 0);
     // Fires one pooled laser from the ship's position with its rotation.
-    laser1 = poolingSystem.InstantiateAPS("minorEnemy", p1, transform.rotation);
+    poolingSystem.InstantiateAPS("minorEnemy", transform.position, transform.rotation);
   }
 
   void shootLaserBig()
   {
-    string fileDir = "Weapons/" + "medEnemy";
-
-    float radius = 0;   //in mm ehemals 0.25
-    float posX = transform.position.x + Mathf.Cos((transform.localEulerAngles.z - 90) * Mathf.Deg2Rad) * (-radius);
-    float posY = transform.position.y + Mathf.Sin((transform.localEulerAngles.z - 90) * Mathf.Deg2Rad) * (-radius);
-    GameObject laser1, laser2;
-    Vector3 p1 = transform.position - new Vector3(0, 0f, 0);
     Vector3 p2 = transform.position - new Vector3(0, 0.25f, 0);
     // Two pooled lasers, the second 0.25 units lower in world y.
-    laser1 = poolingSystem.InstantiateAPS("medEnemy", p1, transform.rotation);
-    laser2 = poolingSystem.InstantiateAPS("medEnemy", p2, transform.rotation);
+    poolingSystem.InstantiateAPS("medEnemy", transform.position, transform.rotation);
+    poolingSystem.InstantiateAPS("medEnemy", p2, transform.rotation);
   }
 
 }

@@ -89,7 +89,7 @@ public class GameController : MonoBehaviour {
 		InvokeRepeating ("SpawnEnemies", 0.0f, repTime);
 		// Power-ups get rarer per second as the level rises less; e.g. level 4 spawns one every 20
 		// s, level 8 every 10 s. A level of 0 would divide by zero.
-		InvokeRepeating ("SpawnPowerUps", 0.0f, 80.0f/(float)lvl);
+		InvokeRepeating ("SpawnPowerUps", 0.0f, 80.0f/lvl);
 		initBG ();
 
 		initSkillSys ();
@@ -257,7 +257,7 @@ public class GameController : MonoBehaviour {
 		{
 			// Kills and spawns both start at 1, so the ratio is never a division by zero; e.g. 7
 			// kills of 10 spawns gives 0.7.
-			starRatio =(float) (killedEnemies)/(float)(spawnedEnemies);
+			starRatio =(float)killedEnemies/spawnedEnemies;
 			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [0].clip = endClip [2];
 			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [1].clip = endClip [3];
 			if (lvl == 3) 
@@ -307,7 +307,7 @@ public class GameController : MonoBehaviour {
 				state = "Victory";
 				stateLabel.text =state ;
 				plrCtrl.saveStats ();
-				starRatio =(float) (killedEnemies)/(float)(spawnedEnemies);
+				starRatio =(float)killedEnemies/spawnedEnemies;
 			}
 		}
 		else if (!plrCtrl.Alive()) 
@@ -325,11 +325,11 @@ public class GameController : MonoBehaviour {
 			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [0].clip = endClip [2];
 			gomveOverScreen.GetComponentsInChildren<AudioSource> (true) [1].clip = endClip [3];
 			GameOver ();
-			starRatio =(float) (killedEnemies)/(float)(spawnedEnemies);
+			starRatio =(float)killedEnemies/spawnedEnemies;
 			state = "Success";
 			stateLabel.text =state ;
 			plrCtrl.saveStats ();
-			starRatio =(float) (killedEnemies)/(float)(spawnedEnemies);
+			starRatio =(float)killedEnemies/spawnedEnemies;
 			saved = true;
 		}
 

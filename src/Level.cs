@@ -26,7 +26,6 @@ public class Level
     }
     set
     {
-      int oldLevel = m_LevelNr;
       m_LevelNr = value;
       // Minimum level is 1.
       if (m_LevelNr < 1)
@@ -40,7 +39,6 @@ public class Level
   {
     set
     {
-      float olLevelTime = m_LevelTime;
       m_LevelTime = value;
       // Minimum time is 1 second.
       if (m_LevelTime < 1.0f)

@@ -29,7 +29,7 @@ public class LevelController
 	GameObject CreateView(string viewName)
 	{
 		// The view name is ignored; the background prefab found in the scene is always returned.
-		return (GameObject) GameObject.Find("BackgroundPreFab");
+		return GameObject.Find("BackgroundPreFab");
 	}
 
 }

@@ -203,14 +203,14 @@ public class PlayerController : MonoBehaviour
 
     private void UpdateHitPointsUI()
     {
-        Image healthBar = (Image)GameObject.FindGameObjectWithTag("Healthbar").GetComponent<Image>();
-        healthBar.fillAmount = ((float)Player.HitPoints)/(float)Player.MaxHitPoints;
+        Image healthBar = GameObject.FindGameObjectWithTag("Healthbar").GetComponent<Image>();
+        healthBar.fillAmount = (float)Player.HitPoints/Player.MaxHitPoints;
     }
 
     private void UpdateLevelAndXPUI()
     {	
-		Image expBar = (Image)GameObject.FindGameObjectWithTag("LevelProg").GetComponent<Image>();
-		expBar.fillAmount = ((float)(Player.XP) / (float)Player.NxtLvlPoints);
+		Image expBar = GameObject.FindGameObjectWithTag("LevelProg").GetComponent<Image>();
+		expBar.fillAmount = (float)Player.XP / Player.NxtLvlPoints;
 
         GameObject.FindGameObjectWithTag("LevelInd").GetComponent<Text>().text = Player.Level.ToString();
 		GameObject.FindGameObjectWithTag("MoneyTxt").GetComponent<Text>().text = "$ "+Player.Money.ToString();
@@ -243,7 +243,7 @@ public class PlayerController : MonoBehaviour
 	public void OnEnergyTaken(object sender, EventArgs args)
 	{
 		GameObject energyBar = GameObject.FindGameObjectWithTag("energyBar");
-		float energyRatio = ((float)Player.EnergyPoints) / (float)Player.MaxEnergyPoints;
+		float energyRatio = (float)Player.EnergyPoints / Player.MaxEnergyPoints;
 
 		Debug.Log (energyRatio);
 		energyBar.GetComponent<Image>().fillAmount = energyRatio;
