@@ -170,7 +170,7 @@ public class Flock : MonoBehaviour
     Destroy(explo, 0.8f);
 
     //Instantiate Text
-    GameObject textObj = poolingSystem.InstantiateAPS("textPrefab", transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+    GameObject textObj = poolingSystem.InstantiateAPS("textPrefab", transform.position, Quaternion.identity);
     textObj.GetComponent<TextMesh>().text = money.ToString();
 
     // Needs an object tagged GameController in the scene.

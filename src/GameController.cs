@@ -399,7 +399,7 @@ public class GameController : MonoBehaviour {
 				killmessage = "multi kill !";
 			else if (combo >= 12)
 				killmessage = "bloody marveleous !";
-			GameObject textObj = poolingSystem.InstantiateAPS("textPrefab", new Vector3 (0, 5, 0f),  Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
+			GameObject textObj = poolingSystem.InstantiateAPS("textPrefab", new Vector3 (0, 5, 0f),  Quaternion.identity);
 			textObj.GetComponent<TextMesh>().text = killmessage;
 		}
 		prevTime = Time.time;

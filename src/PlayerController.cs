@@ -33,7 +33,7 @@ public class PlayerController : MonoBehaviour
 
 		GameObject healthText =(GameObject)Instantiate (Resources.Load ("animations/healthA", typeof(GameObject)));
 		healthText.transform.SetParent (GameObject.FindGameObjectWithTag ("Player").transform);
-		healthText.transform.localPosition = new Vector3 (0f,0f,0f);
+		healthText.transform.localPosition = Vector3.zero;
 		Destroy (healthText, 1.0f);
 	}
 	
@@ -91,7 +91,7 @@ public class PlayerController : MonoBehaviour
 	{
 		GameObject powerText =(GameObject)Instantiate (Resources.Load ("animations/powerA", typeof(GameObject)));
 		powerText.transform.SetParent (GameObject.FindGameObjectWithTag ("Player").transform);
-		powerText.transform.localPosition = new Vector3 (0f,0f,0f);
+		powerText.transform.localPosition = Vector3.zero;
 		Destroy (powerText, 10.0f);
 		playerView.GetComponent<MainShipViewPresenter>().overload ();
 		Debug.Log ("overload");
@@ -142,7 +142,7 @@ public class PlayerController : MonoBehaviour
 		Player.Died += (s,e) => { OnPlayerDied(); };
 		shield = (GameObject) Instantiate(Resources.Load("Shield22",typeof(GameObject)));
 		shield.transform.SetParent (GameObject.FindGameObjectWithTag ("Player").transform);
-		shield.transform.localPosition = new Vector3 (0,0,0);
+		shield.transform.localPosition = Vector3.zero;
 		shield.SetActive (false);
 	}
 

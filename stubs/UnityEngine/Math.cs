@@ -74,11 +74,6 @@ namespace UnityEngine
       return angleAxis(y, new Vector3(0, 1, 0)) * angleAxis(x, Vector3.right) * angleAxis(z, Vector3.forward);
     }
 
-    public static Quaternion Euler(Vector3 euler)
-    {
-      return Euler(euler.x, euler.y, euler.z);
-    }
-
     static Quaternion angleAxis(float degrees, Vector3 axis)
     {
       double half = degrees * Mathf.Deg2Rad / 2;
