@@ -179,16 +179,6 @@ namespace UnityEngine
   {
     public const float Deg2Rad = (float)(Math.PI / 180);
 
-    public static float Cos(float f)
-    {
-      return (float)Math.Cos(f);
-    }
-
-    public static float Sin(float f)
-    {
-      return (float)Math.Sin(f);
-    }
-
     public static int Max(int a, int b)
     {
       return Math.Max(a, b);
