@@ -20,7 +20,7 @@ public class Flock : MonoBehaviour
 
   private float timeTilNextFire;
 
-  // set by FlockCtrl to removes Flocks that are out of range
+  // read by FlockCtrl, which removes Flocks that are out of range
   public bool ofLvl;
 
 	// Use this for initialization

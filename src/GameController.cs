@@ -87,8 +87,8 @@ public class GameController : MonoBehaviour {
 		endSpurt = false;
 
 		InvokeRepeating ("SpawnEnemies", 0.0f, repTime);
-		// Power-ups get rarer per second as the level rises less; e.g. level 4 spawns one every 20
-		// s, level 8 every 10 s. A level of 0 would divide by zero.
+		// Power-ups come more often as the level rises; e.g. level 4 spawns one every 20 s, level 8
+		// every 10 s. A level of 0 would divide by zero.
 		InvokeRepeating ("SpawnPowerUps", 0.0f, 80.0f/lvl);
 		initBG ();
 
