@@ -34,7 +34,7 @@ public class PanelCtrl : MonoBehaviour
 
     string currPlr = PlayerPrefs.GetString("currentPlayer");
     String curShip = PlayerPrefs.GetString(currPlr + "Ship");
-    shipPrev.GetComponent<Image>().sprite = Resources.Load<Sprite>("" + curShip);
+    shipPrev.GetComponent<Image>().sprite = Resources.Load<Sprite>(curShip);
 
     // Expects six skill rows of at least seven Images each. GetComponentsInChildren also returns
     // an Image on the row itself first, if it has one. Pips are only cleared here, since
